@@ -84,6 +84,7 @@ public class LevelGenerator : MonoBehaviour {
 		stone_cube_pool = new List<GameObject[]> ();
 		for (int i = 0; i < 7; i++) {
 			relics [i].SetActive (false);
+			relics [i].AddComponent<Cube_Piece>();
 		}
 		stone_cube_pool.Add (new GameObject[stone_cube_pool_max]);
 		stone_cube_pool.Add (new GameObject[stone_cube_pool_max]);
@@ -105,6 +106,8 @@ public class LevelGenerator : MonoBehaviour {
 			stone_cube_pool[5][i] = Instantiate(stone_cube_prefab_6);
 			stone_cube_pool[6][i] = Instantiate(stone_cube_prefab_7);
 
+			dirt_cube_pool[i].AddComponent<Cube_Piece>();
+			grass_cube_pool[i].AddComponent<Cube_Piece>();
 			stone_cube_pool[0][i].AddComponent<Cube_Piece>();
 			stone_cube_pool[1][i].AddComponent<Cube_Piece>();
 			stone_cube_pool[2][i].AddComponent<Cube_Piece>();
@@ -219,8 +222,8 @@ public class LevelGenerator : MonoBehaviour {
 				random_y = (int)(UnityEngine.Random.value * cube_values.GetLength(1));
 				random_z = (int)(UnityEngine.Random.value * cube_values.GetLength(2));
 			}
-			cube_values[random_x,random_y,random_z].type = CUBE_TYPE.CUBE_RELIC;
-			cube_values[random_x,random_y,random_z].varient = relic_counter;
+			Cube picked_cube = cube_values[random_x,random_y,random_z];
+			cube_values[random_x,random_y,random_z] = new Cube(0,picked_cube.coordinates,picked_cube.x_index,picked_cube.y_index,picked_cube.z_index,relic_counter,CUBE_TYPE.CUBE_RELIC);
 			
 		}
 		finished_generating = true;
@@ -359,6 +362,7 @@ public class LevelGenerator : MonoBehaviour {
 			} else if ( check_cube.type == CUBE_TYPE.CUBE_RELIC ) {
 				relics[check_cube.varient].SetActive(true);
 				relics[check_cube.varient].transform.position = check_cube.coordinates;
+				relics[check_cube.varient].GetComponent<Cube_Piece>().attached_cube = check_cube;
 			}
 		}
 	}

@@ -333,7 +333,7 @@ public class Player : MonoBehaviour
         // ----
         float cube_dims = sce_level_gen.cube_dims;
         RaycastHit hit_down;
-        bool is_hit_below = Physics.Raycast(this.transform.position - Vector3.down, Vector3.down, out hit_down, (cube_dims * 0.25f));
+        bool is_hit_below = Physics.Raycast(this.transform.position + Vector3.down, Vector3.down, out hit_down, (cube_dims * 0.25f));
         if(is_hit_below == true)
         {
             Debug.DrawLine(this.transform.position, this.transform.position + Vector3.down * (cube_dims * 0.5f), Color.red);
