@@ -69,12 +69,12 @@ public static class Scenes
 
 		Box("Shovel", "shovel", new Vector3(4.2f, 9, 3.7f), new Vector3(0.3f, 1, 0.3f)).AddComponent<Rigidbody>().isKinematic = true;
 
-		var shrine = Box("Shrine", "shrine", new Vector3(7.2f, 8, 1.2f), new Vector3(2, 20, 2), true).AddComponent<Shrine>();
-		shrine.sacrifice_position = Point("sacrifice_position", new Vector3(7.2f, 7, 1.2f));
+		var shrine = Box("Shrine", "shrine", new Vector3(4.2f, 8, 8.2f), new Vector3(2, 20, 2), true).AddComponent<Shrine>();
+		shrine.sacrifice_position = Point("sacrifice_position", new Vector3(4.2f, 11, 8.2f));
 		shrine.siphhon_sfx = Sound("siphhon_sfx");
 
-		var island_portal = Box("Portal", "Untagged", new Vector3(4.2f, 8, 6.7f), new Vector3(1, 20, 1), true).AddComponent<Portal>();
-		island_portal.Spawn_position = Point("Portal spawn", new Vector3(5.7f, 10, 6.7f));
+		var island_portal = Box("Portal", "Untagged", new Vector3(5.2f, 9, -0.8f), new Vector3(1, 3, 1), true).AddComponent<Portal>();
+		island_portal.Spawn_position = Point("Portal spawn", new Vector3(5.2f, 10, 0.7f));
 		var under_portal = Box("Underworld portal", "Untagged", new Vector3(42, -18, 40), new Vector3(1, 6, 1), true).AddComponent<Portal>();
 		under_portal.Spawn_position = Point("Underworld portal spawn", new Vector3(39, -19, 40));
 		(island_portal.Adjoining_Portal, under_portal.Adjoining_Portal) = (under_portal, island_portal);

@@ -31,4 +31,39 @@ public class WorldTests
 		Assert.False(loading.Get_rid_these_thing_like_now[0].activeSelf);
 		Assert.True(loading.fading_images[0].color.a < 0.05f);
 	}
+
+	[Fact]
+	public void Pooled_pieces_stand_at_the_cubes_near_the_player_and_point_at_them() {
+		var generator = Game.Generate();
+		var centre = Game.Player.transform.position;
+		var pieces = Object.FindObjectsOfType<Cube_Piece>();
+		Assert.All(pieces, p => Assert.Equal(p.attached_cube.coordinates, p.transform.position));
+		Assert.All(pieces, p => Assert.True(Vector3.Distance(centre, p.transform.position) < 20));
+		// The island has more dirt near the player than the dirt pool's 500 pieces, so deeper dirt takes the first pieces again.
+		var shown = generator.cube_values.Cast<Cube>().Where(c => c != null && c.type != CUBE_TYPE.CUBE_DIRT && Vector3.Distance(centre, c.coordinates) < 20);
+		Assert.All(shown, c => Assert.Contains(pieces, p => p.attached_cube == c));
+		Assert.Contains(pieces, p => p.attached_cube.type == CUBE_TYPE.CUBE_RELIC);
+	}
+
+	[Fact]
+	public void Cubes_are_found_only_once_generated_and_inside_the_island_and_taken_out_by_position() {
+		Game.Load("Main");
+		Host.Frame();
+		var generator = Object.FindObjectOfType<LevelGenerator>();
+		var on_grass = new Vector3(3.2f, 8.2f, 3.2f);
+		Assert.Null(generator.GetNearestCube(on_grass));
+
+		while (!generator.finished_generating) Host.Frame();
+		var grass = generator.cube_values[2, 7, 7];
+		Assert.Equal(new Vector3(3, 8, 3), grass.coordinates);
+		Assert.Same(grass, generator.GetNearestCube(on_grass));
+		Assert.Null(generator.GetNearestCube(new Vector3(12, 8.2f, 3.2f)));
+		Assert.Null(generator.GetNearestCube(new Vector3(3.2f, 8.2f, -3)));
+
+		Assert.Same(grass, generator.TakeOutCube(on_grass));
+		Assert.Null(generator.cube_values[2, 7, 7]);
+		int count = generator.cube_values.Cast<Cube>().Count(c => c != null);
+		generator.TakeOutCube((Cube)null);
+		Assert.Equal(count, generator.cube_values.Cast<Cube>().Count(c => c != null));
+	}
 }
