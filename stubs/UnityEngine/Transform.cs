@@ -33,7 +33,7 @@ namespace UnityEngine
 		internal N.Quaternion q;
 		internal const float Rad = MathF.PI / 180;
 
-		public static Quaternion identity => new() { q = N.Quaternion.Identity };
+		internal static Quaternion identity => new() { q = N.Quaternion.Identity };
 		internal static Quaternion Euler(float x, float y, float z) => new() { q = N.Quaternion.CreateFromYawPitchRoll(y * Rad, x * Rad, z * Rad) };
 		internal static Quaternion AngleAxis(float angle, Vector3 axis) => new() { q = N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis), angle * Rad) };
 		internal Quaternion inverse => new() { q = N.Quaternion.Inverse(q) };
