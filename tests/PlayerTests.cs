@@ -56,7 +56,6 @@ public class PlayerTests
 		var player = Game.TakeShovel();
 		var generator = player.sce_level_gen;
 		var grass = Game.CubeAt(generator, 3, 8, 3);
-		Game.Run(1);
 		Input.mousePosition = Game.PixelOfCube(grass);
 		Game.Run(1);
 		Assert.Equal(grass.coordinates, player.highlight_cube.transform.position);

@@ -101,7 +101,7 @@ namespace UnityEngine
 				b.started = true;
 				Send(b, "Start");
 			}
-			foreach (var b in Behaviours().Where(b => b.started)) if (b.gameObject.active) Send(b, "Update");
+			foreach (var b in Behaviours().Where(b => b.started && b.gameObject.active)) Send(b, "Update");
 			foreach (var routine in coroutines.ToArray()) {
 				bool more = false;
 				try { more = routine.MoveNext(); } catch (Exception e) { Console.WriteLine(e); }

@@ -83,11 +83,14 @@ namespace UnityEngine
 		/// <summary>Gravity and motion, push-out from solid boxes, then the messages of contacts that begin or end.</summary>
 		internal static void Step() {
 			var colliders = Object.FindObjectsOfType<Collider>();
+			var with_body = colliders.Where(c => c.GetComponent<Rigidbody>() != null).ToList();
+			var solids = colliders.Where(c => !c.isTrigger && !with_body.Contains(c)).ToList();
 			foreach (var body in Object.FindObjectsOfType<Rigidbody>().Where(b => !b.isKinematic)) {
 				body.velocity.y -= 9.81f * Time.deltaTime;
 				body.transform.position += body.velocity * Time.deltaTime;
 				var own = body.GetComponent<Collider>();
-				foreach (var solid in colliders.Where(c => own != null && c != own && !c.isTrigger && c.GetComponent<Rigidbody>() == null)) {
+				if (own == null) continue;
+				foreach (var solid in solids) {
 					var o = Overlap(own, solid);
 					if (o.X <= 0 || o.Y <= 0 || o.Z <= 0) continue;
 					var axis = o.X <= o.Y && o.X <= o.Z ? N.Vector3.UnitX : o.Y <= o.Z ? N.Vector3.UnitY : N.Vector3.UnitZ;
@@ -97,7 +100,7 @@ namespace UnityEngine
 				}
 			}
 			var now = new HashSet<(Collider, Collider)>();
-			foreach (var a in colliders.Where(c => c.GetComponent<Rigidbody>() != null)) {
+			foreach (var a in with_body) {
 				foreach (var b in colliders) {
 					var o = Overlap(a, b);
 					if (a != b && MathF.Min(o.X, MathF.Min(o.Y, o.Z)) > -0.0001f) now.Add(a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a));
