@@ -25,6 +25,9 @@ public class PlayerTests
 		Assert.Equal(ground, player.position.y, 2);
 
 		Game.Place(new Vector3(20, 0, 20));
+		while (player.position.y > Game.Player.y_respawn_level) Host.Frame();
+		Host.Frame();
+		Assert.True(Game.Player.GetComponent<Rigidbody>().velocity.y > -1);
 		Game.Run(200);
 		Assert.Equal(start.x, player.position.x, 3);
 		Assert.Equal(start.z, player.position.z, 3);
@@ -32,11 +35,16 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void Walking_on_grass_plays_a_grass_step() {
+	public void Walking_on_grass_plays_a_grass_step_before_and_after_a_jump() {
 		Game.Generate();
 		Game.Run(20, KeyCode.W);
 		Assert.Contains("step_sfx plays grass_step", Game.Output.ToString());
 		Assert.DoesNotContain("step_sfx plays stone_step", Game.Output.ToString());
+		Game.Run(1, KeyCode.Space);
+		Game.Run(60);
+		Game.Output.GetStringBuilder().Clear();
+		Game.Run(20, KeyCode.W);
+		Assert.Contains("step_sfx plays grass_step", Game.Output.ToString());
 	}
 
 	[Fact]

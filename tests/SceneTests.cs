@@ -37,6 +37,12 @@ public class SceneTests
 		Assert.Equal(towards_player.y, camera.forward.y, 2);
 		Game.Run(20, KeyCode.E);
 		Assert.Equal(before.x, (camera.position - player.position).x, 2);
+
+		Object.FindObjectOfType<CenteredCamera>().centre_object = null;
+		float from_origin = camera.position.magnitude;
+		Game.Run(20, KeyCode.Q);
+		Assert.Equal(from_origin, camera.position.magnitude, 2);
+		Assert.DoesNotContain("Exception", Game.Output.ToString());
 	}
 
 	[Fact]

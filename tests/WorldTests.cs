@@ -59,6 +59,9 @@ public class WorldTests
 		Assert.Same(grass, generator.GetNearestCube(on_grass));
 		Assert.Null(generator.GetNearestCube(new Vector3(12, 8.2f, 3.2f)));
 		Assert.Null(generator.GetNearestCube(new Vector3(3.2f, 8.2f, -3)));
+		Assert.Same(generator.cube_values[30, 7, 7], generator.GetNearestCube(new Vector3(3.2f, -20.2f, 3.2f)));
+		Assert.Equal(new Vector3(3, -20, 3), generator.cube_values[30, 7, 7].coordinates);
+		Assert.Null(generator.GetNearestCube(new Vector3(3.2f, 30, 3.2f)));
 
 		Assert.Same(grass, generator.TakeOutCube(on_grass));
 		Assert.Null(generator.cube_values[2, 7, 7]);

@@ -92,8 +92,9 @@ namespace UnityEngine
 			rotation = turn * rotation;
 		}
 
-		/// <summary>Turns forward toward the target, up kept up.</summary>
+		/// <summary>Turns forward toward the target, up kept up; no target, no turn.</summary>
 		public void LookAt(Transform target) {
+			if (target == null) return;
 			var d = target.position - position;
 			rotation = Quaternion.Euler(-MathF.Atan2(d.y, MathF.Sqrt(d.x * d.x + d.z * d.z)) / Quaternion.Rad, MathF.Atan2(d.x, d.z) / Quaternion.Rad, 0);
 		}

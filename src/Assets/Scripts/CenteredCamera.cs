@@ -32,7 +32,7 @@ public class CenteredCamera : MonoBehaviour {
 		if (target_point_rotation != 0) {
 			transform.RotateAround(_centre,Vector3.up,(target_point_rotation*rotation_speed)*Time.deltaTime);	
 		}
-		float curr_dist_from_target = (transform.position - centre_object.position).magnitude;
+		float curr_dist_from_target = (transform.position - prev_position).magnitude;
 		if (distance_from_object != curr_dist_from_target ) {
 			transform.position += prev_position - _centre;
 		}

@@ -237,7 +237,7 @@ public class LevelGenerator : MonoBehaviour {
 		}
 		if ( input_position.x < -cube_dims * jutt_allowance || input_position.x > max_width*cube_dims ||
 		    input_position.z < -cube_dims * jutt_allowance || input_position.z > max_width*cube_dims ||
-		    input_position.y < -top_height_limit || input_position.y > tier_height*tiers+top_height_limit - 1) {
+		    input_position.y <= -tier_height*tiers*cube_dims || input_position.y > top_height_limit*cube_dims) {
 			return false;
 		}
 		x_index = Mathf.CeilToInt((input_position.x + cube_dims * jutt_allowance * 2)/cube_dims - 1);

@@ -337,6 +337,10 @@ public class Player : MonoBehaviour
         if(is_hit_below == true)
         {
             Debug.DrawLine(this.transform.position, this.transform.position + Vector3.down * (cube_dims * 0.5f), Color.red);
+            if (att_rigid.velocity.y == 0.0f)
+            {
+                is_jumping = false;
+            }
         }
         else
         {
@@ -361,6 +365,7 @@ public class Player : MonoBehaviour
         {
             this.transform.position = respawn_position;
             vertical_velocity = 0.0f;
+            att_rigid.velocity = Vector3.zero;
         }
         // Step sounds
         // ----
