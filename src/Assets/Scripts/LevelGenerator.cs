@@ -293,7 +293,7 @@ public class LevelGenerator : MonoBehaviour {
 			if ( inv_cube == null ) {
 				continue;
 			}
-			if ( inv_cube.type == 0 ) {
+			if ( inv_cube.type == CUBE_TYPE.CUBE_STONE ) {
 				int varient = inv_cube.varient;
 				stone_cube_pool[varient][stone_pool_index[varient]].SetActive(true);
 				stone_cube_pool[varient][stone_pool_index[varient]].transform.position = inv_cube.coordinates;
@@ -328,7 +328,7 @@ public class LevelGenerator : MonoBehaviour {
 				continue;
 			}
 			//stone cube
-			if ( check_cube.type == 0 ) {
+			if ( check_cube.type == CUBE_TYPE.CUBE_STONE ) {
 				int varient = check_cube.varient;
 				//activate est_pool cube
 				check_cube.value = 0.5f;
