@@ -214,16 +214,16 @@ public class LevelGenerator : MonoBehaviour {
 
 	IEnumerator generate_flavor() {
 		for ( int relic_counter = 0; relic_counter < 7; relic_counter++ ) {
-			int random_x = (int)(UnityEngine.Random.value * cube_values.GetLength(0));
-			int random_y = (int)(UnityEngine.Random.value * cube_values.GetLength(1));
-			int random_z = (int)(UnityEngine.Random.value * cube_values.GetLength(2));
-			while ( cube_values[random_x,random_y,random_z] == null ) {
-				random_x = (int)(UnityEngine.Random.value * cube_values.GetLength(0));
-				random_y = (int)(UnityEngine.Random.value * cube_values.GetLength(1));
-				random_z = (int)(UnityEngine.Random.value * cube_values.GetLength(2));
+			int random_y = (int)(UnityEngine.Random.value * cube_values.GetLength(0));
+			int random_z = (int)(UnityEngine.Random.value * cube_values.GetLength(1));
+			int random_x = (int)(UnityEngine.Random.value * cube_values.GetLength(2));
+			while ( cube_values[random_y,random_z,random_x] == null ) {
+				random_y = (int)(UnityEngine.Random.value * cube_values.GetLength(0));
+				random_z = (int)(UnityEngine.Random.value * cube_values.GetLength(1));
+				random_x = (int)(UnityEngine.Random.value * cube_values.GetLength(2));
 			}
-			Cube picked_cube = cube_values[random_x,random_y,random_z];
-			cube_values[random_x,random_y,random_z] = new Cube(0,picked_cube.coordinates,picked_cube.x_index,picked_cube.y_index,picked_cube.z_index,relic_counter,CUBE_TYPE.CUBE_RELIC);
+			Cube picked_cube = cube_values[random_y,random_z,random_x];
+			cube_values[random_y,random_z,random_x] = new Cube(0,picked_cube.coordinates,picked_cube.x_index,picked_cube.y_index,picked_cube.z_index,relic_counter,CUBE_TYPE.CUBE_RELIC);
 			
 		}
 		finished_generating = true;
